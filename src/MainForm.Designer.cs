@@ -61,7 +61,7 @@ namespace SoldeVio.Pda
       this.btRestart.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left))));
       this.btRestart.Location = new System.Drawing.Point(8, 9);
       this.btRestart.Name = "btRestart";
-      this.btRestart.Size = new System.Drawing.Size(77, 20);
+      this.btRestart.Size = new System.Drawing.Size(77, 24);
       this.btRestart.TabIndex = 2;
       this.btRestart.Text = "Завершить";
       this.btRestart.Click += new System.EventHandler(this.btRestart_Click);
@@ -71,7 +71,7 @@ namespace SoldeVio.Pda
       this.btCancel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right))));
       this.btCancel.Location = new System.Drawing.Point(505, 9);
       this.btCancel.Name = "btCancel";
-      this.btCancel.Size = new System.Drawing.Size(61, 20);
+      this.btCancel.Size = new System.Drawing.Size(61, 24);
       this.btCancel.TabIndex = 0;
       this.btCancel.Text = "< Назад";
       this.btCancel.Click += new System.EventHandler(this.btCancel_Click);
@@ -81,7 +81,7 @@ namespace SoldeVio.Pda
       this.btOk.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right))));
       this.btOk.Location = new System.Drawing.Point(572, 9);
       this.btOk.Name = "btOk";
-      this.btOk.Size = new System.Drawing.Size(63, 20);
+      this.btOk.Size = new System.Drawing.Size(63, 24);
       this.btOk.TabIndex = 1;
       this.btOk.Text = "Далее >";
       this.btOk.Click += new System.EventHandler(this.btOk_Click);

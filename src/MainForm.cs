@@ -67,7 +67,7 @@ namespace SoldeVio.Pda
     private bool LoadConfiguration()
     {
       bool success = true;
-      _modulePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+      _modulePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
       try
       {
