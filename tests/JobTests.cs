@@ -116,9 +116,7 @@ namespace Torveria.Tests
     {
       using (Terminal t = new Terminal())
       {
-        t.WaitForScreen("auth");
-        t.Fill("username", "OPERATOR");
-        t.Fill("password", "operator");
+        t.FillSignIn("operator");
         t.Expect("menu", () => t.Press(Keys.Enter));
         Assert.Equal("OPERATOR", SignedInUser());
 
@@ -169,9 +167,7 @@ namespace Torveria.Tests
     {
       using (Terminal t = new Terminal())
       {
-        t.WaitForScreen("auth");
-        t.Fill("username", "OPERATOR");
-        t.Fill("password", "wrong");
+        t.FillSignIn("wrong");
         t.Expect("auth", () => t.Click("btOk"));
         Assert.Equal(new[] { "Ошибка|Ошибка базы данных:\nНеверное имя пользователя или пароль" }, t.Boxes);
         Assert.Equal("R_GUEST", SignedInUser());

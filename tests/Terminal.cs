@@ -125,13 +125,18 @@ namespace Torveria.Tests
     }
 
     /// <summary>
-    /// Signs in as the second account and waits for its work screen.
+    /// Fills the sign-in screen for the second account.
     /// </summary>
-    public void SignIn()
+    public void FillSignIn(string password)
     {
       WaitForScreen("auth");
       Fill("username", "OPERATOR");
-      Fill("password", "operator");
+      Fill("password", password);
+    }
+
+    public void SignIn()
+    {
+      FillSignIn("operator");
       Expect("menu", () => Click("btOk"));
     }
 
