@@ -146,11 +146,7 @@ namespace Torveria.Tests
     public void Idle()
     {
       DateTime end = DateTime.Now.AddSeconds(1);
-      while (DateTime.Now < end)
-      {
-        Application.DoEvents();
-        Thread.Sleep(10);
-      }
+      WaitFor(() => DateTime.Now >= end);
     }
 
     /// <summary>
