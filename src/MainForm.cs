@@ -227,32 +227,34 @@ namespace SoldeVio.Pda
 
     public string ExecuteStoredProc(string procName, string actionName, FrameResult frameResult, string values)
     {
-      FbCommand cmd = new FbCommand(procName, Connection);
-      cmd.CommandType = CommandType.StoredProcedure;
+      using (FbCommand cmd = new FbCommand(procName, Connection))
+      {
+        cmd.CommandType = CommandType.StoredProcedure;
 
-      FbParameter pActionName = new FbParameter("@aActionName", FbDbType.VarChar, 31);
-      pActionName.Value = actionName;
-      FbParameter pRuntimeResult = new FbParameter("@aResult", FbDbType.Char, 1);
-      // Apply sends "1"; any other result sends "0".
-      pRuntimeResult.Value = frameResult == FrameResult.Apply ? "1" : "0";
-      FbParameter pRuntimeValues = new FbParameter("@aValues", FbDbType.Text);
-      // Only CR LF pairs are stripped; a lone LF stays.
-      pRuntimeValues.Value = (values ?? String.Empty).Replace("\r\n", "");
+        FbParameter pActionName = new FbParameter("@aActionName", FbDbType.VarChar, 31);
+        pActionName.Value = actionName;
+        FbParameter pRuntimeResult = new FbParameter("@aResult", FbDbType.Char, 1);
+        // Apply sends "1"; any other result sends "0".
+        pRuntimeResult.Value = frameResult == FrameResult.Apply ? "1" : "0";
+        FbParameter pRuntimeValues = new FbParameter("@aValues", FbDbType.Text);
+        // Only CR LF pairs are stripped; a lone LF stays.
+        pRuntimeValues.Value = (values ?? String.Empty).Replace("\r\n", "");
 
-      FbParameter pActionType = new FbParameter("@aActionType", FbDbType.VarChar, 31);
-      pActionType.Direction = ParameterDirection.Output;
-      FbParameter pParams = new FbParameter("@aParams", FbDbType.Text);
-      pParams.Direction = ParameterDirection.Output;
+        FbParameter pActionType = new FbParameter("@aActionType", FbDbType.VarChar, 31);
+        pActionType.Direction = ParameterDirection.Output;
+        FbParameter pParams = new FbParameter("@aParams", FbDbType.Text);
+        pParams.Direction = ParameterDirection.Output;
 
-      cmd.Parameters.Add(pActionName);
-      cmd.Parameters.Add(pRuntimeResult);
-      cmd.Parameters.Add(pRuntimeValues);
-      cmd.Parameters.Add(pActionType);
-      cmd.Parameters.Add(pParams);
-      cmd.ExecuteNonQuery();
+        cmd.Parameters.Add(pActionName);
+        cmd.Parameters.Add(pRuntimeResult);
+        cmd.Parameters.Add(pRuntimeValues);
+        cmd.Parameters.Add(pActionType);
+        cmd.Parameters.Add(pParams);
+        cmd.ExecuteNonQuery();
 
-      // A NULL output comes back as DBNull, whose text is empty, so no screen follows.
-      return pParams.Value.ToString();
+        // A NULL output comes back as DBNull, whose text is empty, so no screen follows.
+        return pParams.Value.ToString();
+      }
     }
 
     protected void PostMessage(int messageId)
@@ -306,6 +308,7 @@ namespace SoldeVio.Pda
           {
             case "form":
               panelFrame.Controls.Remove(_mainFrame);
+              if (_mainFrame != null) _mainFrame.Dispose();
               _mainFrame = LoadFrame(document.DocumentElement);
               panelFrame.Controls.Add(_mainFrame);
               _mainFrame.Focus();

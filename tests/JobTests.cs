@@ -82,7 +82,9 @@ namespace Torveria.Tests
         Assert.True(user.Controls.OfType<TextBox>().Single().Focused);
         Assert.True(password.Top >= user.Bottom);
 
+        FormUserControl signIn = t.Screen;
         t.SignIn();
+        Assert.True(signIn.IsDisposed);
         TfrmList list = t.Field<TfrmList>("operation");
         ListBox items = list.Controls.OfType<ListBox>().Single();
         Assert.Equal(new object[] { "Приемка", "Отгрузка", "Инвентаризация" }, items.Items.Cast<object>());
