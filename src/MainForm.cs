@@ -500,9 +500,9 @@ namespace SoldeVio.Pda
     /// private messages.
     /// </summary>
     public const int WM_USER = 0x400;
-    public const int WM_SERVER_RESPONSE = 0x401;
-    public const int WM_APPLICATION_START = 0x402;
-    public const int WM_APPLICATION_RESTART = 0x403;
+    public const int WM_SERVER_RESPONSE = WM_USER + 1;
+    public const int WM_APPLICATION_START = WM_USER + 2;
+    public const int WM_APPLICATION_RESTART = WM_USER + 3;
 
     #endregion
 
