@@ -259,7 +259,7 @@ namespace SoldeVio.Pda
 
     protected void PostMessage(int messageId)
     {
-      _lastMessage = Message.Create(_msgHandler.Hwnd, messageId, new IntPtr(0), new IntPtr(0));
+      _lastMessage = Message.Create(_msgHandler.Hwnd, messageId, IntPtr.Zero, IntPtr.Zero);
       MessageWindow.PostMessage(ref _lastMessage);
     }
 
@@ -491,7 +491,7 @@ namespace SoldeVio.Pda
           case MainForm.WM_APPLICATION_RESTART:
             _form.OnActivateApplication(false);
             break;
-        };
+        }
       }
     }
 
