@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Torveria.Tests
 {
-  public class JobTests
+  public class MainFormTests
   {
     /// <summary>
     /// Makes a test's own procedure the start procedure: its screen "t" has one field, and body
